@@ -578,6 +578,18 @@ namespace TrendGraph
                 m_y += m_height;
             }
             #endregion
+            bufGraph.Dispose();
+            brush1.Dispose();
+            brush2.Dispose();
+            brush3.Dispose();
+            brush4.Dispose();
+            brush5.Dispose();
+            brush6.Dispose();
+            font.Dispose();
+            font1.Dispose();
+            fontRec.Dispose();
+            fontOut3.Dispose();
+            pen.Dispose();
         }
         #endregion
 
