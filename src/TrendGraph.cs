@@ -484,7 +484,7 @@ namespace TrendGraph
         private void DrawRotatedString(System.Drawing.Graphics g, string text, System.Drawing.Font font, System.Drawing.Brush br, System.Drawing.Rectangle rect, System.Drawing.StringFormat format, float angle)
         {
             //相对中心点
-            System.Drawing.Point center = new System.Drawing.Point(rect.X + (int)(rect.Width / 2), rect.Y + (int)(rect.Height / 2));
+            System.Drawing.Point center = new System.Drawing.Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
             // The white fill swaps width and height around the centre, which clears the area the
             // rotated text will cover at 90°. For example, rect (10,20,40,10) has its centre at
             // (30,25), so the fill is (25,5,10,40).
