@@ -201,8 +201,8 @@ namespace TrendGraph
                 this.cBFlag.Text = ps_Label;
             }
             // The stored period is a list index, not a count: index 0 shows "2期" and 58 shows
-            // "60期", so the period is index + 2. Any index outside 0..58 (or -1) makes the combo
-            // box throw.
+            // "60期", so the period is index + 2. Index -1 shows no period, and any index outside
+            // -1..58 makes the combo box throw.
             this.cBPeriod.SelectedIndex = pi_Period;
             // The width is also an index: index 0 shows "1像素", so the width in pixels is index +
             // 1. Valid indexes are 0..5.
